@@ -2,12 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Rotorz.SmoothOperation;
 using UnityEngine.UI;
 using ToastPlugin;
-using UnityEngine.Networking;
-using com.evnenia.customSwitch;
-using com.evnenia;
 
 [Serializable]
 public class FollowerProperties
@@ -36,6 +32,11 @@ public class GS : MonoBehaviour
     public FollowerProperties _followUtility;
 
     internal GameMode _gameMode;
+
+    internal static class GameSFX
+    {
+        internal const int BUTTONCLICK = 0;
+    }
 
     public string userName;
     public long usercoins;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.evnenia.customSwitch;
 using UnityEngine.UI;
 using TMPro;
 

@@ -1,0 +1,5 @@
+public enum GameMode
+{
+    SingleMode,
+    ChallengeMode
+}
