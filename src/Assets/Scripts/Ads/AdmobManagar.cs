@@ -1,11 +1,12 @@
 // Stands in for Google AdMob's banners and interstitials: no ad network is reached;
-// each call writes one line of what would be shown.
+// a shown interstitial, and the banner coming or going, write one line of what would be shown.
 using GoogleMobileAds.Api;
 using UnityEngine;
 
 public class AdmobManagar : MonoBehaviour
 {
     public static AdmobManagar Inst;
+    bool isBannerShown;
 
     private void Awake()
     {
@@ -19,11 +20,19 @@ public class AdmobManagar : MonoBehaviour
 
     internal void ShowBanner(AdPosition position)
     {
-        Debug.Log("AdMob: banner shown at " + position);
+        if (!isBannerShown)
+        {
+            Debug.Log("AdMob: banner shown at " + position);
+        }
+        isBannerShown = true;
     }
 
     internal void HideBanner()
     {
-        Debug.Log("AdMob: banner hidden");
+        if (isBannerShown)
+        {
+            Debug.Log("AdMob: banner hidden");
+        }
+        isBannerShown = false;
     }
 }

@@ -35,6 +35,7 @@ public class ChallengeUI : MonoBehaviour
             }
         }
         _nativeAds.transform.localScale = Vector3.zero;
+        StartCoroutine(HideBannerRoutine());
     }
     IEnumerator HideBannerRoutine()
     {

@@ -16,6 +16,7 @@ public class SettingUI : MonoBehaviour {
     } 
     void Start () {
         SFXUpdate ();    
+        StartCoroutine (HideBannerRoutine ());
     }
 
     internal void UINavigation (bool isOpen = false) {
