@@ -72,17 +72,14 @@ namespace Player
             if (!scene.buttons.TryGetValue(path, out var b)) { Console.WriteLine("no button " + path); return; }
             if (!GameScene.Shown(b.obj.transform)) { Console.WriteLine(path + " is not shown"); return; }
             if (!b.obj.GetComponent<Button>().interactable) { Console.WriteLine(path + " is disabled"); return; }
-            b.click();
-            Wait(SceneRunner.frameTime);
+            SceneRunner.Frame(b.click);
         }
 
         void Type(string path, string text)
         {
             if (!scene.fields.TryGetValue(path, out var f)) { Console.WriteLine("no field " + path); return; }
             if (!GameScene.Shown(f.field.transform)) { Console.WriteLine(path + " is not shown"); return; }
-            f.field.text = text;
-            f.edit();
-            Wait(SceneRunner.frameTime);
+            SceneRunner.Frame(() => { f.field.text = text; f.edit(); });
         }
 
         // Each shown panel with its texts and buttons, and while a round runs each player's crowd.

@@ -145,6 +145,8 @@ public class PlayUI : MonoBehaviour
     internal void GameOverORDead(bool isWinner,bool isTimeUp = false)
     {
         HUDPlayer.Inst.playerInfo.isMoving = false;
+        if (_timerRoutine != null)
+            StopCoroutine(_timerRoutine);
         OnResultDeclare("all");
         GS.Inst.UpdateCameraSetup(true);
         if (GS.Inst._gameMode == GameMode.SingleMode)
