@@ -14,7 +14,7 @@ namespace UnityEngine
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     public struct Touch
     {
@@ -168,7 +168,6 @@ namespace UnityEngine
         List<(string trigger, string message, float delay)> events = new List<(string, string, float)>();
 
         public void SetFloat(string name, float value) => floats[name] = value;
-        internal float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
 
         public void SetTrigger(string name)
         {
