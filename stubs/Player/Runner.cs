@@ -102,8 +102,7 @@ namespace Player
 
         static void Describe(Transform t, StringBuilder sb, string indent)
         {
-            Vector3 s = t.localScale;
-            if (!t.gameObject.activeSelf || s.x == 0 || s.y == 0 || s.z == 0) return;
+            if (!GameScene.Visible(t)) return;
             GameObject go = t.gameObject;
             if (go.GetComponent<Button>() is Button b)
             {

@@ -365,14 +365,20 @@ namespace Player
 
         public void Load() => SceneRunner.Load();
 
+        // An object is drawn when it is active and its scale is zero on no axis.
+        public static bool Visible(Transform t)
+        {
+            Vector3 s = t.localScale;
+            return t.gameObject.activeSelf && s.x != 0 && s.y != 0 && s.z != 0;
+        }
+
         // A panel, or a button in it, is shown when no object up the tree is inactive or has a zero scale,
         // and each Animator on the way last got "Open".
         public static bool Shown(Transform t)
         {
             for (; t != null; t = t.parent)
             {
-                Vector3 s = t.localScale;
-                if (!t.gameObject.activeSelf || s.x == 0 || s.y == 0 || s.z == 0) return false;
+                if (!Visible(t)) return false;
                 Animator anim = t.GetComponent<Animator>();
                 if (anim != null && anim.lastTrigger != "Open") return false;
             }
