@@ -101,6 +101,13 @@ namespace Game.Tests
             Assert.Equal("clear", ChallengeUI.Inst.challangeList[1]);
             Run("click HomeUI/challenge");
             Assert.Contains("[round2]\n  [round3] (disabled)", Screen());
+
+            // A skin bought with the shop still open stays bought after a quit.
+            GS.Inst.usercoins = 1000;
+            Run("click ChallengeUI/close", "click HomeUI/skin", "click SkinUI/next", "click SkinUI/next", "click SkinUI/select");
+            Restart();
+            Assert.Equal(new List<string> { "0", "1", "2" }, SkinUI.Inst.purchasedCharacter);
+            Assert.Equal(0, GS.Inst.usercoins);
         }
 
         [Fact]

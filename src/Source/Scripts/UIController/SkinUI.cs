@@ -116,6 +116,8 @@ public class SkinUI : MonoBehaviour {
                             }
                             break;
                     } 
+                    PlayerPrefs.SetString ("purchasedCharacter", string.Join (",", purchasedCharacter.ToArray ()));
+                    PlayerPrefs.Save ();
                 } 
                 break; 
 		}
