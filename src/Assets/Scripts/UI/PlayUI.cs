@@ -411,6 +411,11 @@ public class PlayUI : MonoBehaviour
                 }
             }
         }
+        for (int i = _count; i < userNameList.Count; i++)
+        {
+            userRankList[i].text = string.Empty;
+            userNameList[i].text = string.Empty;
+        }
     }
 
     internal void HuntEffects(int huntCount)
