@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -18,6 +20,23 @@ namespace Game.Tests
                 PlayUI.Inst._killTxt.text = hunts[round].ToString();
                 Assert.True(PlayUI.Inst.isRoundClear);
             }
+        }
+
+        [Fact]
+        public void NewMapsDrawEveryBackgroundClipAndStartPoint()
+        {
+            var clips = new HashSet<AudioClip>();
+            bool lastStartDrawn = false;
+            for (int i = 0; i < 10; i++)
+            {
+                GS.Inst.MapGenerate();
+                clips.Add(GS.Inst.BGSFX.clip);
+                Vector3 last = GameMap.Inst.oppPlayerPosRef[GameMap.Inst.oppPlayerPosRef.Count - 1].position;
+                for (int k = 0; k < 6; k++) lastStartDrawn |= GameMap.Inst.getRoboPosition == last;
+                Run("wait 0.02");
+            }
+            Assert.Equal(GS.Inst._BgClips.Length, clips.Count);
+            Assert.True(lastStartDrawn);
         }
     }
 }

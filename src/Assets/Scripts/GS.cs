@@ -99,7 +99,7 @@ public class GS : MonoBehaviour
         map.SetActive(true);
         HUDPlayer.Inst.LocalPlayerReset();
 
-        BGSFX.clip = _BgClips[UnityEngine.Random.Range(0, _BgClips.Length - 1)];
+        BGSFX.clip = _BgClips[UnityEngine.Random.Range(0, _BgClips.Length)];
     }
 
     internal void PlaySFX(int id = 0)

@@ -17,7 +17,7 @@ public class GameMap : MonoBehaviour
     public Vector3 getRoboPosition
     {
         get{
-            int index = Random.Range(0, oppPlayerPosTmp.Count - 1);
+            int index = Random.Range(0, oppPlayerPosTmp.Count);
             Vector3 getVector = oppPlayerPosTmp[index].position;
             oppPlayerPosTmp.RemoveAt(index);
             return getVector;
