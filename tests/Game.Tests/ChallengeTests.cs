@@ -145,13 +145,11 @@ namespace Game.Tests
             Assert.Contains("HuntRule: Hunt minimum 1 player and Collect more coins!", Screen());
             Assert.Equal(2, Opponents.Count);
 
-            // With two players left, the score card's third row is empty.
+            // An eliminated player leaves the score card at once; with two players left, its third row is empty.
             vPlayerProperty b = Opponents[0], c = Opponents[1];
             Give(Local, 5);
             Give(b, 1);
             Touch(Local, b);
-            Run("wait 1.1");
-            Give(c, 1);
             Assert.Equal(new[] { "Guest007", c.playerName, "" }, PlayUI.Inst.userNameList.Select(t => t.text));
 
             Restart();

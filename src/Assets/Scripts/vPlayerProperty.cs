@@ -102,6 +102,7 @@ public class vPlayerProperty : MonoBehaviour
             }
             else
             {
+                PlayUI.Inst._playersList.Remove(this);
                 DestroyPlayer();
             }
         }
