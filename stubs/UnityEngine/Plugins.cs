@@ -2,6 +2,7 @@
 // and GoogleMobileAds (the banner's position).
 using System;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -27,11 +28,19 @@ public class iTween : MonoBehaviour
     public static void PunchScale(GameObject target, Vector3 amount, float time) => Launch(target, Kind.Punch, amount, time, EaseType.linear);
     public static void ShakeScale(GameObject target, Vector3 amount, float time) => Launch(target, Kind.Shake, amount, time, EaseType.linear);
 
+    // A new tween takes the place of one of its kind still running on the object; a punch or a shake
+    // still comes back to the scale that the running one started from.
     static void Launch(GameObject target, Kind kind, Vector3 to, float time, EaseType ease)
     {
+        iTween running = target.components.OfType<iTween>().FirstOrDefault(t => t.kind == kind && t.enabled && !t.destroyed);
         iTween tween = target.AddComponent<iTween>();
         tween.kind = kind;
-        tween.from = target.transform.localScale;
+        tween.from = running != null && kind != Kind.Scale ? running.from : target.transform.localScale;
+        if (running != null)
+        {
+            running.enabled = false;
+            Destroy(running);
+        }
         tween.to = to;
         tween.time = time;
         tween.ease = ease;

@@ -25,6 +25,7 @@ namespace Game.Tests
             Vector3 start = Local.transform.position, idle = PlayUI.Inst.totalfollowers[0].transform.position;
 
             HUDFollower f = Idle(0, 4);
+            Idle(0, 6, 1);
             Run("touch 540 900", "touch 540 1400", "wait 2");
             Assert.True(Local.transform.position.z > start.z + 10);
             Assert.Equal(start.x, Local.transform.position.x, 2);
@@ -40,6 +41,7 @@ namespace Game.Tests
             Vector3 stopped = Local.transform.position;
             Run("wait 1");
             Assert.Equal(stopped, Local.transform.position);
+            Assert.Equal(Vector3.one, PlayUI.Inst._coinTxt.transform.parent.localScale);
             Assert.True((f.transform.position - Local.transform.position).magnitude < 1.5f);
 
             Run("wait 57");
