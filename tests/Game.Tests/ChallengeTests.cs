@@ -101,11 +101,14 @@ namespace Game.Tests
 
             while (a.followerList.Count < 1) Give(a, 1);
             int mine = Local.followerList.Count;
+            HUDFollower stray = PlayUI.Inst.totalfollowers.First(f => f.isSteady);
+            stray.transform.position = a.transform.position;
             Touch(Local, a);
             Assert.Contains($"Toast: Guest007 Eliminate {a.playerName}", output.ToString());
             Assert.Equal(mine + 1, Local.followerList.Count);
             Assert.Equal(1, Local.huntCount);
             Assert.Contains("Hunts: 1", Screen());
+            Assert.True(stray.isSteady);
             Run("wait 1.1");
             Assert.True(a == null);
             Assert.True(a._dirIndicator == null);

@@ -112,6 +112,7 @@ public class vPlayerProperty : MonoBehaviour
     {
         _player = null;
         _playerCapsule.enabled = false;
+        _playerboundary.GetComponent<Collider>().enabled = false;
         iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.zero, "time", 1f, "easetype", iTween.EaseType.easeOutBounce));
         Invoke("ClearPlayer", 1f);
     }

@@ -85,7 +85,7 @@ public class HUDFollower : MonoBehaviour {
         if (other.gameObject.tag == "Player" && _collider != null) {
             _collider.isTrigger = true;
         }
-        if (other.gameObject.name == "CircleBoundary") { //here other is boundary
+        if (other.gameObject.name == "CircleBoundary" && other.enabled) { //here other is boundary
             vBoundary _otherPlayerProperty = other.gameObject.GetComponent<vBoundary> ();
             if(_otherPlayerProperty._detail.followerList.Exists(x=>x.uniqueID == uniqueID)){
                 return;
