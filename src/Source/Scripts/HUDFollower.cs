@@ -54,7 +54,7 @@ public class HUDFollower : MonoBehaviour {
     void LateUpdate () {
         Vector3 movement = (transform.position - lastPos);
         lastPos = transform.position;
-        _animator.SetFloat ("Walk", movement.magnitude > 0.01? 1 : 0);
+        _animator.SetFloat (GS.Walk, movement.magnitude > 0.01? 1 : 0);
         if (isSteady) {
             if (HUDPlayer.Inst.isMagnetUse) {
                 float distance = Vector3.Distance (transform.position, HUDPlayer.Inst.transform.position);

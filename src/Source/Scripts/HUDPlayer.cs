@@ -66,12 +66,12 @@ public class HUDPlayer : MonoBehaviour {
     private void PlayerMovement (Vector2 slop) {
         playerInfo.isMoving = (slop.magnitude == 0 ? false : true);
         if (!playerInfo.isMoving) {
-            playerInfo._player._avatarAnimator.SetFloat("Walk",0);
+            playerInfo._player._avatarAnimator.SetFloat(GS.Walk,0);
             playerInfo._rigidbody.velocity = Vector3.zero;
             return;
         }
         playerInfo.currentDir = transform.forward.normalized;
-        playerInfo._player._avatarAnimator.SetFloat("Walk", 1);
+        playerInfo._player._avatarAnimator.SetFloat(GS.Walk, 1);
         //To rotation palyer according input
         float rotationY = Mathf.Atan2 (slop.y, slop.x) * Mathf.Rad2Deg;
         transform.rotation = Quaternion.Euler (0, -rotationY + 90, 0);

@@ -50,7 +50,7 @@ public class challangeCell : MonoBehaviour
     }
     public void OnCellClick()
     {
-        GS.Inst.PlaySFX(0);
+        GS.Inst.PlaySFX(GS.GameSFX.BUTTONCLICK);
         ChallangePlayerUI.OnCellSelect(_ID);
     }
 }

@@ -44,7 +44,7 @@ public class ChallangePlayerUI : MonoBehaviour
     }
     public void OnUIClick(string str)
     {
-        GS.Inst.PlaySFX(0);
+        GS.Inst.PlaySFX(GS.GameSFX.BUTTONCLICK);
         switch (str)
         {
             case "play":

@@ -75,7 +75,7 @@ public class ChallengeUI : MonoBehaviour
 
     public void OnUIRoundClick(int roundNumber)
     {
-        GS.Inst.PlaySFX(0);
+        GS.Inst.PlaySFX(GS.GameSFX.BUTTONCLICK);
         RoundNumber = roundNumber;
         UINavigation(false);
         SelectionUI.Inst.UINavigation(true);
@@ -83,7 +83,7 @@ public class ChallengeUI : MonoBehaviour
     }
     public void OnUIClick(string str)
     {
-        GS.Inst.PlaySFX(0);
+        GS.Inst.PlaySFX(GS.GameSFX.BUTTONCLICK);
         switch (str)
         {
             case "guide":

@@ -40,7 +40,7 @@ public class HomeUI : MonoBehaviour
 
     public void OnUIClick(string str)
     {
-        GS.Inst.PlaySFX(0);
+        GS.Inst.PlaySFX(GS.GameSFX.BUTTONCLICK);
         switch (str)
         {
             //Main Menu

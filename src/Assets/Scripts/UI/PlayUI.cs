@@ -283,7 +283,7 @@ public class PlayUI : MonoBehaviour
     public void OnUIClick(string str)
     {
         isSeeForMagnet = false;
-        GS.Inst.PlaySFX(0);
+        GS.Inst.PlaySFX(GS.GameSFX.BUTTONCLICK);
         switch (str)
         {
             case "magnet":

@@ -96,7 +96,7 @@ public class ResultUI : MonoBehaviour
     public void OnUIClick(string str)
     {
         videoState = str;
-        GS.Inst.PlaySFX(0);
+        GS.Inst.PlaySFX(GS.GameSFX.BUTTONCLICK);
         switch (str)
         {
             case "nextround":

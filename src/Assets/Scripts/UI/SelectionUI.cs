@@ -72,7 +72,7 @@ public class SelectionUI : MonoBehaviour
 
     public void OnUIClick(string str)
     {
-        GS.Inst.PlaySFX(0);
+        GS.Inst.PlaySFX(GS.GameSFX.BUTTONCLICK);
         switch (str)
         {
             case "updatefiled":
