@@ -240,7 +240,7 @@ public class GS : MonoBehaviour
         }
         else
         {
-            AdmobManagar.Inst.ShowInterstial();
+            AdmobManagar.Inst.ShowInterstitial();
         }
     }
 

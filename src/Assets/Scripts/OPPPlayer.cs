@@ -152,7 +152,7 @@ public class OPPPlayer : MonoBehaviour
                 startStraight = UnityEngine.Random.Range(2.0f, 4f);
                 if(magnetCount > magnetUse)
                 {
-                    playerInfo._player.EnagleMagnet(0.5f);
+                    playerInfo._player.EnableMagnet(0.5f);
                     magnetUse++;
                 }
             }

@@ -34,7 +34,7 @@ public class vPlayer : MonoBehaviour
         }
     }
 
-    public void EnagleMagnet(float disableTime)
+    public void EnableMagnet(float disableTime)
     {
         isMagnetUse = true;
         Vector3 targetScale = playerScale + Vector3.one * 0.5f;

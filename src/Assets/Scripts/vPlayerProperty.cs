@@ -123,7 +123,7 @@ public class vPlayerProperty : MonoBehaviour
         Destroy(gameObject);
     }
 
-    public void InitPlayerProperty(int customeIndex = -1)
+    public void InitPlayerProperty(int customIndex = -1)
     {
         if (isLocalPlayer)
         {
@@ -146,7 +146,7 @@ public class vPlayerProperty : MonoBehaviour
         _rigidbody.mass = _playerProperty.initMass;
         _rigidbody.isKinematic = false;
 
-        skinInfo = PlayUI.Inst.getplayerSkinColor(isLocalPlayer, customeIndex);
+        skinInfo = PlayUI.Inst.getplayerSkinColor(isLocalPlayer, customIndex);
         Color skinColor = skinInfo.skinColor;
 
         _player = Instantiate(PlayUI.Inst.getPrefeb(skinInfo.index), mainAvatarParent);
@@ -180,11 +180,11 @@ public class vPlayerProperty : MonoBehaviour
             _dirIndicator.playerName.text = playerName;
         }
 
-        followerCommanMat = Instantiate(PlayUI.Inst.followerMainMat);
-        followerCommanMat.mainTexture = _player.followerTex;
+        followerCommonMat = Instantiate(PlayUI.Inst.followerMainMat);
+        followerCommonMat.mainTexture = _player.followerTex;
     }
 
-    internal Material followerCommanMat;
+    internal Material followerCommonMat;
     private void Update()
     {
         if(_player == null)

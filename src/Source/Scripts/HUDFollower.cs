@@ -13,7 +13,7 @@ public class HUDFollower : MonoBehaviour {
     internal vPlayerProperty _player;
     internal string uniqueID;
     internal int stuckCount;
-    AudioSource _auidoSourceSFX;
+    AudioSource _audioSourceSFX;
     float initY;
     CapsuleCollider _collider;
     Vector3 lastPos;
@@ -25,7 +25,7 @@ public class HUDFollower : MonoBehaviour {
         _animator = GetComponent<Animator> ();
         _rigidbody = GetComponent<Rigidbody> ();
         _collider = GetComponent<CapsuleCollider> ();
-        _auidoSourceSFX = GetComponent<AudioSource> ();
+        _audioSourceSFX = GetComponent<AudioSource> ();
         initY = transform.position.y;
 
         minFollow = GS.Inst._followUtility.minFollow;
@@ -70,9 +70,9 @@ public class HUDFollower : MonoBehaviour {
             if (!_player.isMoving) {
                 followSpeed = Random.Range (minFollow, maxFollow);
             }
-            Vector3 char_OSwPosition = Vector3.Lerp (transform.position, objectStuckTo.position + impactPosOffset, followSpeed * Time.deltaTime);
-            char_OSwPosition.y = initY;
-            transform.position = char_OSwPosition;
+            Vector3 followPosition = Vector3.Lerp (transform.position, objectStuckTo.position + impactPosOffset, followSpeed * Time.deltaTime);
+            followPosition.y = initY;
+            transform.position = followPosition;
             transform.localRotation = objectStuckTo.localRotation;
         }
     }
@@ -108,7 +108,7 @@ public class HUDFollower : MonoBehaviour {
         minFollow = GS.Inst._followUtility.minFollow;
         maxFollow = GS.Inst._followUtility.maxFollow;
         //This func Enable when follower cut down or get follower
-        _currentMesh.material = vPlayer.followerCommanMat;
+        _currentMesh.material = vPlayer.followerCommonMat;
         _player = vPlayer;
         _player.AddFollower (this);
         objectStuckTo = _player._rigidbody.transform;
@@ -119,7 +119,7 @@ public class HUDFollower : MonoBehaviour {
     }
     public void PlayerFollow (vBoundary _boundary) {
         if (GS.Inst.isSound && _boundary._detail.isLocalPlayer) {
-            _auidoSourceSFX.Play ();
+            _audioSourceSFX.Play ();
         }
         UpdateFollowPlayer (_boundary._detail);
         PlayUI.Inst.UpdateScoreCard ();

@@ -78,11 +78,11 @@ public class HUDPlayer : MonoBehaviour {
         playerInfo.currentDir = transform.forward.normalized;
         playerInfo._rigidbody.velocity = playerInfo.currentDir * localPlayerSpeed;
     }
-    internal void EnagleMagnet () {
+    internal void EnableMagnet () {
         float magneticTime = Random.Range (2f, 4f);
         isMagnetUse = true;
         magneticParticle.SetActive (true);
-        playerInfo._player.EnagleMagnet(magneticTime);
+        playerInfo._player.EnableMagnet(magneticTime);
 
         Invoke("DisableMagnet", magneticTime);
     }

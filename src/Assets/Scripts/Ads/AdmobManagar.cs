@@ -13,7 +13,7 @@ public class AdmobManagar : MonoBehaviour
         Inst = this;
     }
 
-    internal void ShowInterstial()
+    internal void ShowInterstitial()
     {
         Debug.Log("AdMob: interstitial shown");
     }

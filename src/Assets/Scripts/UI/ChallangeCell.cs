@@ -46,7 +46,7 @@ public class challangeCell : MonoBehaviour
             isSelected = false;
         }
         BtnImg.sprite = ChallangePlayerUI.Inst.btnSprites[isSelected ? 1 : 0];
-        ChallangePlayerUI.Inst.CheckPlayBtnVisibity();
+        ChallangePlayerUI.Inst.CheckPlayBtnVisibility();
     }
     public void OnCellClick()
     {

@@ -26,7 +26,7 @@ public class ChallangePlayerUI : MonoBehaviour
             onCellSelect(arg);
     }
 
-    public void InitChallabgeSelectionUI(bool isOpen)
+    public void InitChallengeSelectionUI(bool isOpen)
     {
         OnCellSelect("all");
         playBtn.interactable = false;
@@ -48,17 +48,17 @@ public class ChallangePlayerUI : MonoBehaviour
         switch (str)
         {
             case "play":
-                InitChallabgeSelectionUI(false);
+                InitChallengeSelectionUI(false);
                 PlayUI.Inst.OnPlayingGame();
                 break;
             case "close":
-                InitChallabgeSelectionUI(false);
+                InitChallengeSelectionUI(false);
                 ChallengeUI.Inst.UINavigation(true);
                 break;
         }
     }
 
-    internal void CheckPlayBtnVisibity()
+    internal void CheckPlayBtnVisibility()
     {
         int selectedCount = _allcellList.FindAll(x => x.isSelected).Count;
         playBtn.interactable = (selectedCount == PlayUI.Inst.oppTotalPlayer);

@@ -59,7 +59,7 @@ public class HomeUI : MonoBehaviour
                 SettingUI.Inst.UINavigation(true);
                 break;
             case "skin":
-                AdmobManagar.Inst.ShowInterstial();
+                AdmobManagar.Inst.ShowInterstitial();
                 UINavigation(false);
                 SkinUI.Inst.UINavigation(true);
                 break;

@@ -73,7 +73,7 @@ public class PlayUI : MonoBehaviour
         skinDetail _skin = new skinDetail();
         if (islocalPlayer)
         {
-            _skin.index = getsplayerSkinIndex;
+            _skin.index = playerSkinIndex;
             _skin.skinColor = playerClrs[0];
         }
         else if (customOppIndex != -1)
@@ -92,7 +92,7 @@ public class PlayUI : MonoBehaviour
         }
         return _skin;
     }
-    int getsplayerSkinIndex
+    int playerSkinIndex
     {
         get
         {
@@ -219,8 +219,8 @@ public class PlayUI : MonoBehaviour
             SetHuntText();
         }
 
-        int _follwers = UnityEngine.Random.Range(GS.Inst._followUtility.minNumFollower, GS.Inst._followUtility.maxNumFollower);
-        for (int i = 0; i < _follwers; i++)
+        int followerCount = UnityEngine.Random.Range(GS.Inst._followUtility.minNumFollower, GS.Inst._followUtility.maxNumFollower);
+        for (int i = 0; i < followerCount; i++)
         {
             HUDFollower followers = Instantiate(followerPrefeb);
             followers.Init(Vector3.one, false);
@@ -301,7 +301,7 @@ public class PlayUI : MonoBehaviour
                 else
                 {
                     isMagnetAvail = false;
-                    HUDPlayer.Inst.EnagleMagnet();
+                    HUDPlayer.Inst.EnableMagnet();
                     magnetBtn.sprite = magnetSprites[1];
                     if (rewardMagnetUse)
                     {

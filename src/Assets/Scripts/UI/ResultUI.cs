@@ -14,11 +14,11 @@ public class ResultUI : MonoBehaviour
     public RectTransform[] backLobbyRef;
     public GameObject rnkObj, rnkObj1;
     public string videoState = string.Empty;
-    AudioSource _auidoSourceSFX;
+    AudioSource _audioSourceSFX;
     private void Awake()
     {
         Inst = this;
-        _auidoSourceSFX = GetComponent<AudioSource>();
+        _audioSourceSFX = GetComponent<AudioSource>();
     }
     internal void UINavigation(bool isOpen = false)
     {
@@ -55,7 +55,7 @@ public class ResultUI : MonoBehaviour
         Debug.Log("isWinner ===> " + isWinner);
         if (GS.Inst.isSound)
         {
-            _auidoSourceSFX.Play();
+            _audioSourceSFX.Play();
         }
         PlayUI.Inst.extraTime = 0;
         _titleTxt.text = isWinner ? "Victory" : "Defeated";

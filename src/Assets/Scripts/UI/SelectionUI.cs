@@ -104,7 +104,7 @@ public class SelectionUI : MonoBehaviour
                 break;
             case "okay":
                 UINavigation(false);
-                ChallangePlayerUI.Inst.InitChallabgeSelectionUI(true);
+                ChallangePlayerUI.Inst.InitChallengeSelectionUI(true);
                 break;
         }
     }

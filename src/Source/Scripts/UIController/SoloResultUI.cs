@@ -12,11 +12,11 @@ public class SoloResultUI : MonoBehaviour {
     public RectTransform backBtn;
     public RectTransform[] backLobbyRef;
     public GameObject watchBtn, spinBtn;
-    AudioSource _auidoSourceSFX;
+    AudioSource _audioSourceSFX;
 
     void Awake () {
         Inst = this;   
-        _auidoSourceSFX = GetComponent<AudioSource> ();
+        _audioSourceSFX = GetComponent<AudioSource> ();
     }
     internal void UINavigation (bool isOpen = false) {
         videoState = string.Empty;
@@ -30,7 +30,7 @@ public class SoloResultUI : MonoBehaviour {
     } 
     internal void SoloResult () {
         if (GS.Inst.isSound)
-            _auidoSourceSFX.Play ();
+            _audioSourceSFX.Play ();
         PlayUI.Inst.extraTime = 0;
         _coinTxt.text = PlayUI.Inst._coinTxt.text;
         _titleTxt.text = "TIME'S UP"; 
