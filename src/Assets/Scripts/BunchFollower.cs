@@ -7,7 +7,7 @@ public class BunchFollower : MonoBehaviour
     public int followerNumber;
     public bool isInRect;
     internal List<HUDFollower> _bunchList;
-    private bool Generate;
+    private bool isGenerated;
 
     private void Awake()
     {
@@ -18,10 +18,10 @@ public class BunchFollower : MonoBehaviour
     {
         if (PlayUI.Inst.totalfollowers.Count == 0)
         {
-            Generate = false;
+            isGenerated = false;
             return;
         }
-        if (Generate)
+        if (isGenerated)
         {
             return;
         }
@@ -45,7 +45,7 @@ public class BunchFollower : MonoBehaviour
                 PlayUI.Inst.totalfollowers.Add(_follower);
             }
 
-            Generate = true;
+            isGenerated = true;
         }
     }
 }

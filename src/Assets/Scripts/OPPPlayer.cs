@@ -36,7 +36,7 @@ public class OPPPlayer : MonoBehaviour
 
     float startStraight = 2f;
 
-    int Divident = 15;
+    int findInterval = 15;
     private void FixedUpdate()
     {
         TIMER += Time.deltaTime;
@@ -63,7 +63,7 @@ public class OPPPlayer : MonoBehaviour
             return;
         }
         // attack players after 15 seconds
-        if (TIMER > 15 && TIMER_INCR % Divident == 0)
+        if (TIMER > 15 && TIMER_INCR % findInterval == 0)
         {
             targetPlayer = PlayUI.Inst.GetClosestPlayer(playerInfo);
         }
@@ -71,18 +71,18 @@ public class OPPPlayer : MonoBehaviour
         if (targetPlayer != null)
         {
             // fast find and move towards player
-            Divident = 3;
+            findInterval = 3;
             targetFollower = targetPlayer.followerList.Count > 0 ? targetPlayer.followerList[0] : null;
             PlayerMovement(targetFollower, targetPlayer);
         }
         else
         {
             // alternate follower find time
-            Divident = 15;
+            findInterval = 15;
 
             if (targetFollower == null)
             {
-                targetFollower = PlayUI.Inst.GetClosestEnemy(transform);
+                targetFollower = PlayUI.Inst.GetClosestFollower(transform);
             }
             else if (targetFollower.isSteady)
             {
@@ -135,9 +135,9 @@ public class OPPPlayer : MonoBehaviour
 
         // Returning delta vector
         Vector3 delta = prevPos - transform.position;
-        float currentAngle = delta.magnitude;
+        float movedDistance = delta.magnitude;
 
-        if (currentAngle <= positionDelta)
+        if (movedDistance <= positionDelta)
         {
             counter++;
             if(counter > 3)

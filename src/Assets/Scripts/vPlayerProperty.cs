@@ -37,7 +37,7 @@ public class vPlayerProperty : MonoBehaviour
 
     internal string playerId;
 
-    class getINDEX
+    class RingSlot
     {
         public int index, totalIndex, radius;
     }
@@ -248,7 +248,7 @@ public class vPlayerProperty : MonoBehaviour
         //  Circle indicator scale Changer
         if (_Indicator.GetComponent<iTween>() == null)
         {
-            getINDEX getData = lastData;
+            RingSlot getData = lastRingSlot;
 
             float scale = indicatorScale.x + (getData.radius * _playerProperty.indicatorScaleAdd);
             iTween.ScaleTo(_Indicator.gameObject, iTween.Hash("scale", new Vector3(scale, 1, scale), "time", 0.5f));
@@ -269,23 +269,23 @@ public class vPlayerProperty : MonoBehaviour
         //  Player Scale Changer
         if (_player.GetComponent<iTween>() == null)
         {
-            getINDEX getData = lastData;
+            RingSlot getData = lastRingSlot;
             _player.UpdateScale(_playerProperty.playerScaleFactor * getData.radius);
         }
     }
 
-    getINDEX lastData
+    RingSlot lastRingSlot
     {
         get
         {
-            return getDATA(followerList.Count - 1);
+            return GetRingSlot(followerList.Count - 1);
         }
     }
 
     internal Vector3 getFollowerOriginalOffset(HUDFollower arg)
     {
         int findIndex = followerList.FindIndex(x => x.uniqueID == arg.uniqueID);
-        getINDEX result = getDATA(findIndex);
+        RingSlot result = GetRingSlot(findIndex);
 
         arg.radiusIndex = result.radius;
         curRadius = arg.radiusIndex;
@@ -395,9 +395,9 @@ public class vPlayerProperty : MonoBehaviour
         }
     }
 
-    private getINDEX getDATA(int indexNumber)
+    private RingSlot GetRingSlot(int indexNumber)
     {
-        getINDEX resultObj = new getINDEX();
+        RingSlot resultObj = new RingSlot();
 
         int objAdd = (int)_playerProperty.objAddFactor;
         int totalNumber = 0, preNumber = 0;

@@ -86,17 +86,17 @@ public class HUDFollower : MonoBehaviour {
             _collider.isTrigger = true;
         }
         if (other.gameObject.name == "CircleBoundary" && other.enabled) { //here other is boundary
-            vBoundary _otherPlayerProperty = other.gameObject.GetComponent<vBoundary> ();
-            if(_otherPlayerProperty._detail.followerList.Exists(x=>x.uniqueID == uniqueID)){
+            vBoundary otherBoundary = other.gameObject.GetComponent<vBoundary> ();
+            if(otherBoundary._detail.followerList.Exists(x=>x.uniqueID == uniqueID)){
                 return;
             }
             if(!isSteady){
-                if(_otherPlayerProperty._detail.followerList.Count > _player.followerList.Count){
-                    _player.RemoveFollower(_otherPlayerProperty, this);
-                    PlayerFollow (_otherPlayerProperty);
+                if(otherBoundary._detail.followerList.Count > _player.followerList.Count){
+                    _player.RemoveFollower(otherBoundary, this);
+                    PlayerFollow (otherBoundary);
                 }
             }else{
-                PlayerFollow (_otherPlayerProperty);
+                PlayerFollow (otherBoundary);
             }
 
         }
@@ -104,12 +104,12 @@ public class HUDFollower : MonoBehaviour {
             PlayUI.Inst.RemoveFollowerOnStart (this);
         }
     }
-    public void UpdateFollowPlayer (vPlayerProperty vPlayer) { //follower player 
+    public void UpdateFollowPlayer (vPlayerProperty player) { //follower player 
         minFollow = GS.Inst._followUtility.minFollow;
         maxFollow = GS.Inst._followUtility.maxFollow;
         //This func Enable when follower cut down or get follower
-        _currentMesh.material = vPlayer.followerCommonMat;
-        _player = vPlayer;
+        _currentMesh.material = player.followerCommonMat;
+        _player = player;
         _player.AddFollower (this);
         objectStuckTo = _player._rigidbody.transform;
         _rigidbody.isKinematic = false;

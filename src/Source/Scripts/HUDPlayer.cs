@@ -55,16 +55,16 @@ public class HUDPlayer : MonoBehaviour {
 			{
 				endPosition = touch.position;
 						
-				Vector2 slop = new Vector2 (endPosition.x - startPosition.x, endPosition.y - startPosition.y);
-				PlayerMovement (slop);														
+				Vector2 drag = new Vector2 (endPosition.x - startPosition.x, endPosition.y - startPosition.y);
+				PlayerMovement (drag);														
 			}
 
         }else{
             PlayerMovement (Vector2.zero);
         }                
     }    
-    private void PlayerMovement (Vector2 slop) {
-        playerInfo.isMoving = (slop.magnitude == 0 ? false : true);
+    private void PlayerMovement (Vector2 drag) {
+        playerInfo.isMoving = (drag.magnitude == 0 ? false : true);
         if (!playerInfo.isMoving) {
             playerInfo._player._avatarAnimator.SetFloat(GS.Walk,0);
             playerInfo._rigidbody.velocity = Vector3.zero;
@@ -73,7 +73,7 @@ public class HUDPlayer : MonoBehaviour {
         playerInfo.currentDir = transform.forward.normalized;
         playerInfo._player._avatarAnimator.SetFloat(GS.Walk, 1);
         //To rotation palyer according input
-        float rotationY = Mathf.Atan2 (slop.y, slop.x) * Mathf.Rad2Deg;
+        float rotationY = Mathf.Atan2 (drag.y, drag.x) * Mathf.Rad2Deg;
         transform.rotation = Quaternion.Euler (0, -rotationY + 90, 0);
         playerInfo.currentDir = transform.forward.normalized;
         playerInfo._rigidbody.velocity = playerInfo.currentDir * localPlayerSpeed;

@@ -222,9 +222,9 @@ public class PlayUI : MonoBehaviour
         int followerCount = UnityEngine.Random.Range(GS.Inst._followUtility.minNumFollower, GS.Inst._followUtility.maxNumFollower);
         for (int i = 0; i < followerCount; i++)
         {
-            HUDFollower followers = Instantiate(followerPrefeb);
-            followers.Init(Vector3.one, false);
-            totalfollowers.Add(followers);
+            HUDFollower follower = Instantiate(followerPrefeb);
+            follower.Init(Vector3.one, false);
+            totalfollowers.Add(follower);
         }
     }
 
@@ -338,9 +338,9 @@ public class PlayUI : MonoBehaviour
         OnResultDeclare("all");
         GS.Inst.MapGenerate();
     }
-    internal HUDFollower GetClosestEnemy(Transform source)
+    internal HUDFollower GetClosestFollower(Transform source)
     {
-        HUDFollower trans = null;
+        HUDFollower closest = null;
         float minDist = Mathf.Infinity;
         Vector3 currentPosition = source.position;
 
@@ -354,16 +354,16 @@ public class PlayUI : MonoBehaviour
             if (curDist < minDist)
             {
                 minDist = curDist;
-                trans = f;
+                closest = f;
             }
         }
-        return trans;
+        return closest;
     }
 
 
     internal vPlayerProperty GetClosestPlayer(vPlayerProperty sourcePlayer)
     {
-        vPlayerProperty trans = null;
+        vPlayerProperty closest = null;
         float minDist = UnityEngine.Random.Range(8, 15) + sourcePlayer.curRadius;
         Vector3 currentPosition = sourcePlayer.transform.position;
 
@@ -380,10 +380,10 @@ public class PlayUI : MonoBehaviour
             if (curDist < minDist)
             {
                 minDist = curDist;
-                trans = f;
+                closest = f;
             }
         }
-        return trans;
+        return closest;
     }
 
     internal void UpdateScoreCard()

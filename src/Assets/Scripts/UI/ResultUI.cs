@@ -65,11 +65,11 @@ public class ResultUI : MonoBehaviour
         //unlock Next level
         if (isWinner)
         {
-            int removedIndex = ChallengeUI.Inst.RoundNumber + 1;
-            if (removedIndex < ChallengeUI.Inst.challangeList.Count)
+            int nextRound = ChallengeUI.Inst.RoundNumber + 1;
+            if (nextRound < ChallengeUI.Inst.challangeList.Count)
             {
                 ChallengeUI.Inst.RoundNumber++;
-                ChallengeUI.Inst.challangeList[removedIndex] = "clear";
+                ChallengeUI.Inst.challangeList[nextRound] = "clear";
                 ChallengeUI.Inst.UpdateChallangePrefs();
                 PlayUI.Inst.oppTotalPlayer = GS.getTargetTotalPlayer(ChallengeUI.Inst.RoundNumber);
             }
