@@ -227,8 +227,7 @@ public class vPlayerProperty : MonoBehaviour
             if (_dirIndicator != null)
             {
                 pos.x = Mathf.Clamp01(pos.x);
-                float z = pos.z < 5 ? 0 : pos.z < 15 ? (pos.z - 5) / 20 : pos.z < 45 ? 0.5f + (pos.z - 15) / 60 : 1;
-                pos.z = z;
+                pos.z = pos.z < 5 ? 0 : pos.z < 15 ? (pos.z - 5) / 20 : pos.z < 45 ? 0.5f + (pos.z - 15) / 60 : 1;
                 Vector2 posEdit = new Vector2(pos.x, pos.z);
                 _dirIndicator._rect.anchorMin = posEdit;
                 _dirIndicator._rect.anchorMax = posEdit;
@@ -269,8 +268,7 @@ public class vPlayerProperty : MonoBehaviour
         //  Player Scale Changer
         if (_player.GetComponent<iTween>() == null)
         {
-            RingSlot getData = lastRingSlot;
-            _player.UpdateScale(_playerProperty.playerScaleFactor * getData.radius);
+            _player.UpdateScale(_playerProperty.playerScaleFactor * lastRingSlot.radius);
         }
     }
 
@@ -291,8 +289,7 @@ public class vPlayerProperty : MonoBehaviour
         curRadius = arg.radiusIndex;
 
         float angle = result.index * Mathf.PI * 2 / result.totalIndex;
-        Vector3 resultPos = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * (_playerProperty.initRadius + (_playerProperty.radiusAdd * result.radius));
-        return resultPos;
+        return new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * (_playerProperty.initRadius + (_playerProperty.radiusAdd * result.radius));
     }
 
     internal void TransferFollower(vPlayerProperty player)

@@ -20,8 +20,7 @@ public class HUDPlayer : MonoBehaviour {
     }
     internal void InitPlayer()
     {
-        Vector3 tempPos1 = playerStartPos[Random.Range(0, playerStartPos.Length)].position;
-        transform.position = tempPos1;
+        transform.position = playerStartPos[Random.Range(0, playerStartPos.Length)].position;
         CameraController.Inst.MainCamera.fieldOfView = playerInfo._playerProperty.initCamFov;
         playerInfo.InitPlayerProperty(-1);
     }
@@ -64,7 +63,7 @@ public class HUDPlayer : MonoBehaviour {
         }                
     }    
     private void PlayerMovement (Vector2 drag) {
-        playerInfo.isMoving = (drag.magnitude == 0 ? false : true);
+        playerInfo.isMoving = drag.magnitude != 0;
         if (!playerInfo.isMoving) {
             playerInfo._player._avatarAnimator.SetFloat(GS.Walk,0);
             playerInfo._rigidbody.velocity = Vector3.zero;

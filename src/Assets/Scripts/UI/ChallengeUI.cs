@@ -104,8 +104,7 @@ public class ChallengeUI : MonoBehaviour
 
     internal void UpdateChallangePrefs()
     {
-        string newValue = String.Join(",", challangeList.ToArray());
-        PlayerPrefs.SetString("challangeList", newValue);
+        PlayerPrefs.SetString("challangeList", String.Join(",", challangeList.ToArray()));
         PlayerPrefs.Save();
     }
 }

@@ -76,8 +76,7 @@ public class SelectionUI : MonoBehaviour
         switch (str)
         {
             case "updatefiled":
-                string _pre = _nameField.text.Trim(new char[] { ' ' });
-                GS.Inst.userName = _pre;
+                GS.Inst.userName = _nameField.text.Trim(new char[] { ' ' });
                 _nameField.text = GS.Inst.userName;
 
                 break;

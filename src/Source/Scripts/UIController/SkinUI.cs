@@ -40,8 +40,7 @@ public class SkinUI : MonoBehaviour {
 		GS.Inst.PlaySFX (GS.GameSFX.BUTTONCLICK);
 		switch (str) {
             case "updatefiled":
-                string _userName = _nameField.text.Trim (' ');
-                GS.Inst.userName = _userName;
+                GS.Inst.userName = _nameField.text.Trim (' ');
                 _nameField.text = GS.Inst.userName;
                 break;
             case "close": 
@@ -174,8 +173,7 @@ public class SkinUI : MonoBehaviour {
     public void HideUI(){
         HomeUI.Inst.eventSystem.SetActive(true);  
         transform.localScale = new Vector3(1,0,0);
-        string buyedCharList = string.Join (",", purchasedCharacter.ToArray ());
-        PlayerPrefs.SetString ("purchasedCharacter", buyedCharList);
+        PlayerPrefs.SetString ("purchasedCharacter", string.Join (",", purchasedCharacter.ToArray ()));
         PlayerPrefs.Save (); 
     }
 }
